@@ -557,10 +557,10 @@ public class UIManager : MonoBehaviour {
 	IEnumerator LoadSplash () {
 		GameData.isFromSplash = true;
 		admobManager.SetActive (true);
-		// The splash lasts 6 seconds. If GameData.isSplashReady is set by then, an interstitial is
-		// shown; otherwise the splash is closed directly.
+		// The splash lasts 6 seconds. If GameData.isSplashReady is set by then and ads are not
+		// removed, an interstitial is shown; otherwise the splash is closed directly.
 		yield return new WaitForSeconds (6);
-		if (GameData.isSplashReady) {
+		if (GameData.isSplashReady && PlayerPrefs.GetString ("isAdsRemoved") != "true") {
 			admobManager.GetComponent<AdmobManager> ().ShowInterstitial ();
 		} else {
 			SplashDisable ();
