@@ -14,6 +14,11 @@ namespace UnityEngine
     {
         public string name;
 
+        public override string ToString()
+        {
+            return name + " (" + GetType().FullName + ")";
+        }
+
         /// <summary>
         /// Copies the whole hierarchy as a new root. Public fields are copied as Unity serializes them: arrays,
         /// lists and structs are copied, and references into the copied hierarchy point at the copies.

@@ -374,15 +374,17 @@ public class GameTests : IDisposable
     }
 
     [Theory]
-    [InlineData(true, "2")]
-    [InlineData(false, "3")]
-    public void RewardVideoPaysIntoEveryCoinTextAndReloadsASecondLater(bool forDouble, string coins)
+    [InlineData(true, 1)]
+    [InlineData(false, 2)]
+    public void RewardVideoPaysIntoEveryCoinTextAndReloadsASecondLater(bool forDouble, int reward)
     {
+        string watch = "click UIManager WatchRewardVideo " + forDouble;
         PastSplash();
-        Run("click UIManager WatchRewardVideo " + forDouble, "click UIManager WatchRewardVideo " + forDouble);
+        Run(watch, watch);
+        string coins = (1 + reward).ToString();
         Assert.Equal((coins, coins, coins), (Coins, game.ui.levelCoinsText.text, game.ui.inGaameCoinsText.text));
-        Run("wait 1", "click UIManager WatchRewardVideo " + forDouble);
-        Assert.NotEqual(coins, Coins);
+        Run("wait 1", watch);
+        Assert.Equal((1 + 2 * reward).ToString(), Coins);
     }
 
     [Fact]
