@@ -121,7 +121,7 @@ public class Game
         ui.acceptBtn.interactable = false;
         ui.declineBtn = Add<Button>("Decline", consent);
         ui.iapButton = Add<Button>("RemoveAds", consent);
-        ui.splashPanel = Make("SplashPanel", canvas);
+        ui.splashPanel = Make("SplashPanel", canvas, false);
         ui.hintHand = Make("HintHand", null, false);
 
         AdmobManager admob = Add<AdmobManager>("AdmobManager", null, false);

@@ -255,6 +255,8 @@ public class AdmobManager : MonoBehaviour
     public void HandleRewardBasedVideoClosed(object sender, System.EventArgs args)
     {
         MonoBehaviour.print("HandleRewardBasedVideoClosed event received");
+
+        Invoke("RequestRewardBasedVideo", 1f);
     }
 
     public void HandleRewardBasedVideoRewarded(object sender, Reward args)
@@ -265,8 +267,6 @@ public class AdmobManager : MonoBehaviour
             "HandleRewardBasedVideoRewarded event received for " + amount.ToString() + " " + type);
 
         uiManager.GetComponent<UIManager>().CoinRewards();
-
-        Invoke("RequestRewardBasedVideo", 1f);
     }
 
     public void HandleRewardBasedVideoLeftApplication(object sender, System.EventArgs args)

@@ -90,7 +90,7 @@ public class DrawLine : MonoBehaviour
 
     public void OnDotUpdate()
     {
-        if (!GameData.isDotEntered)
+        if (!GameData.isDotEntered && GameData.isLineCreated)
         {
             Vector3 currentMousePosition = GetCurrentMousePosition().GetValueOrDefault();
             _currentPosition = currentMousePosition;

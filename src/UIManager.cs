@@ -148,13 +148,12 @@ public class UIManager : MonoBehaviour {
 				System.DateTime currentDate = System.DateTime.Now;
 				Debug.Log ("Rewards calling....2");
 
-				double cal =  (currentDate-lastLogin).TotalHours;
-				Debug.Log ("Hours : " + cal);
+				double cal =  (currentDate.Date-lastLogin.Date).TotalDays;
+				Debug.Log ("Days : " + cal);
 
-				// The streak survives a calendar-day change of under 24 hours. For example, a
-				// login at 23:00 and the next at 10:00 the following day is 11 hours apart, so the
-				// streak continues.
-				if (cal >= 24) {
+				// The streak survives a login on the next calendar day, at any time of that day;
+				// a missed day resets it.
+				if (cal > 1) {
 					Debug.Log ("Streak set to 0.");
 					PlayerPrefs.SetInt ("RewardStreak", 0);
 				} 
@@ -462,6 +461,7 @@ public class UIManager : MonoBehaviour {
 			PlayerPrefs.SetInt ("RewardStreak", streak++);
 			for (int i = 0; i <= 2; i++) {
 				claimedDaysCheckMark [i].SetActive (true);
+				daysFrameImg [i].sprite = claimedFrame;
 			}
 			SaveCoin (7f);
 			break;
@@ -471,6 +471,7 @@ public class UIManager : MonoBehaviour {
 			PlayerPrefs.SetInt ("RewardStreak", streak++);
 			for (int i = 0; i <= 3; i++) {
 				claimedDaysCheckMark [i].SetActive (true);
+				daysFrameImg [i].sprite = claimedFrame;
 			}
 			SaveCoin (10f);
 			break;
@@ -480,6 +481,7 @@ public class UIManager : MonoBehaviour {
 			PlayerPrefs.SetInt ("RewardStreak", streak++);
 			for (int i = 0; i <= 4; i++) {
 				claimedDaysCheckMark [i].SetActive (true);
+				daysFrameImg [i].sprite = claimedFrame;
 			}
 			SaveCoin (15f);
 			break;
@@ -489,6 +491,7 @@ public class UIManager : MonoBehaviour {
 			PlayerPrefs.SetInt ("RewardStreak", streak++);
 			for (int i = 0; i <= 5; i++) {
 				claimedDaysCheckMark [i].SetActive (true);
+				daysFrameImg [i].sprite = claimedFrame;
 			}
 			SaveCoin (20f);
 			break;
@@ -497,6 +500,7 @@ public class UIManager : MonoBehaviour {
 			PlayerPrefs.SetInt ("RewardStreak", 0);
 			for (int i = 0; i <= 6; i++) {
 				claimedDaysCheckMark [i].SetActive (true);
+				daysFrameImg [i].sprite = claimedFrame;
 			}
 			SaveCoin (30f);
 			break;
@@ -676,6 +680,7 @@ public class UIManager : MonoBehaviour {
 		PlayerPrefs.SetString ("isOpenedFirstTime","true");
 		PlayerPrefs.SetString ("EUConsent","false");
 		euConsentPanel.SetActive(false);
+		splashPanel.SetActive (true);
 		StartCoroutine(LoadSplash());
 		
 	}

@@ -169,6 +169,12 @@ namespace GoogleMobileAds.Api
     public class RewardBasedVideoAd : Ad
     {
         internal static RewardBasedVideoAd instance;
+
+        /// <summary>
+        /// The viewer closes each video before its end, so no reward is paid.
+        /// </summary>
+        public static bool closedBeforeReward;
+
         public event EventHandler<EventArgs> OnAdStarted;
         public event EventHandler<Reward> OnAdRewarded;
 
@@ -191,7 +197,10 @@ namespace GoogleMobileAds.Api
             Play(() =>
             {
                 OnAdStarted?.Invoke(this, EventArgs.Empty);
-                OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 1 });
+                if (!closedBeforeReward)
+                {
+                    OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 1 });
+                }
             });
         }
     }

@@ -31,6 +31,7 @@ public class GameTests : IDisposable
     {
         StoreConsole.pays = false;
         MobileAds.noFill = false;
+        RewardBasedVideoAd.closedBeforeReward = false;
         File.Delete(prefsFile);
     }
 
@@ -157,12 +158,13 @@ public class GameTests : IDisposable
     }
 
     [Theory]
-    [InlineData(1, 3, 2)]
-    [InlineData(3, 10, 4)]
-    [InlineData(6, 30, 0)]
-    public void DailyRewardOnTheNextDayPaysTheNextDayOfTheStreak(int streak, int reward, int nextStreak)
+    [InlineData(1, 3, 2, 1)]
+    [InlineData(3, 10, 4, 1)]
+    [InlineData(6, 30, 0, 1)]
+    [InlineData(2, 7, 3, 86400)]
+    public void DailyRewardOnTheNextDayPaysTheNextDayOfTheStreak(int streak, int reward, int nextStreak, int secondsBeforeToday)
     {
-        LastLogin(DateTime.Today.AddSeconds(-1), streak);
+        LastLogin(DateTime.Today.AddSeconds(-secondsBeforeToday), streak);
         Assert.Equal((1 + reward).ToString(), Coins);
         Assert.Equal(nextStreak, PlayerPrefs.GetInt("RewardStreak"));
         Assert.Equal(streak + 1, game.ui.claimedDaysCheckMark.Count(mark => mark.activeSelf));
@@ -171,7 +173,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void DailyRewardGoesBackToDayOneAfter24HoursAndPaysOncePerDay()
+    public void DailyRewardGoesBackToDayOneAfterAMissedDayAndPaysOncePerDay()
     {
         LastLogin(DateTime.Now.AddDays(-2), 4);
         Assert.Equal(("2", 1), (Coins, PlayerPrefs.GetInt("RewardStreak")));
@@ -223,6 +225,7 @@ public class GameTests : IDisposable
         Assert.Single(Lines);
         Run("down Dot1", "move Dot4", "up");
         Assert.Single(Lines);
+        Assert.DoesNotContain(Printed, line => line.StartsWith("NullReferenceException"));
         Draw("Dot2", "Dot3");
         Assert.Equal(2, Lines.Length);
     }
@@ -385,6 +388,18 @@ public class GameTests : IDisposable
         Assert.Equal((coins, coins, coins), (Coins, game.ui.levelCoinsText.text, game.ui.inGaameCoinsText.text));
         Run("wait 1", watch);
         Assert.Equal((1 + 2 * reward).ToString(), Coins);
+    }
+
+    [Fact]
+    public void RewardVideoClosedBeforeItsEndPaysNothingAndStillReloads()
+    {
+        PastSplash();
+        RewardBasedVideoAd.closedBeforeReward = true;
+        Run("click UIManager WatchRewardVideo false");
+        Assert.Equal("1", Coins);
+        RewardBasedVideoAd.closedBeforeReward = false;
+        Run("wait 1", "click UIManager WatchRewardVideo false");
+        Assert.Equal("3", Coins);
     }
 
     [Fact]
