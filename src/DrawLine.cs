@@ -6,7 +6,7 @@ public class DrawLine : MonoBehaviour
 {
 
     private LineRenderer _lineRenderer;
-    private GameObject lineRendereCloneObj = null;
+    private GameObject lineRendererCloneObj = null;
     public GameObject lineRendererObject;
     public List<GameObject> linesList;
     public List<string> connectedDotsList;
@@ -42,7 +42,7 @@ public class DrawLine : MonoBehaviour
                     Debug.Log("Process direction " + direction);
 
                     _lineRenderer = null;
-                    lineRendereCloneObj = null;
+                    lineRendererCloneObj = null;
                     Destroy(linesList[linesList.Count - 1]);
                     linesList.RemoveAt(linesList.Count - 1);
                 }
@@ -73,9 +73,9 @@ public class DrawLine : MonoBehaviour
     {
         if(connectedDotsList.Count == 0 || dot.name == connectedDotsList[connectedDotsList.Count - 1])
         {
-            lineRendereCloneObj = Instantiate(lineRendererObject, lineRendererObject.transform.position, Quaternion.identity);
-            linesList.Add(lineRendereCloneObj);
-            _lineRenderer = lineRendereCloneObj.GetComponent<LineRenderer>();
+            lineRendererCloneObj = Instantiate(lineRendererObject, lineRendererObject.transform.position, Quaternion.identity);
+            linesList.Add(lineRendererCloneObj);
+            _lineRenderer = lineRendererCloneObj.GetComponent<LineRenderer>();
             _lineRenderer.SetWidth(0.2f, 0.2f);
             _initialPosition = GetCurrentMousePosition().GetValueOrDefault();
             _lineRenderer.SetPosition(0, dot.transform.position);
@@ -83,7 +83,6 @@ public class DrawLine : MonoBehaviour
             _lineRenderer.enabled = true;
             GameData.isLineCreated = true;
 
-            GameData.currentSelectedDot = null;
             GameData.currentSelectedDot = dot;
         }
     }
@@ -180,11 +179,10 @@ public class DrawLine : MonoBehaviour
             GameData.isLineCreated = false;
 
             _lineRenderer = null;
-            lineRendereCloneObj = null;
+            lineRendererCloneObj = null;
 
             isDotMatch = false;
 
-            GameData.currentSelectedDot = null;
             GameData.currentSelectedDot = lastPoint;
 
             connectedDotsList.Add(lastPoint.name);
@@ -201,9 +199,9 @@ public class DrawLine : MonoBehaviour
                 return;
             }
 
-            lineRendereCloneObj = Instantiate(lineRendererObject, lineRendererObject.transform.position, Quaternion.identity);
-            linesList.Add(lineRendereCloneObj);
-            _lineRenderer = lineRendereCloneObj.GetComponent<LineRenderer>();
+            lineRendererCloneObj = Instantiate(lineRendererObject, lineRendererObject.transform.position, Quaternion.identity);
+            linesList.Add(lineRendererCloneObj);
+            _lineRenderer = lineRendererCloneObj.GetComponent<LineRenderer>();
             _lineRenderer.SetWidth(0.2f, 0.2f);
             _initialPosition = GetCurrentMousePosition().GetValueOrDefault();
             _lineRenderer.SetPosition(0, lastPoint.transform.position);
