@@ -148,12 +148,12 @@ public class UIManager : MonoBehaviour {
 				System.DateTime currentDate = System.DateTime.Now;
 				Debug.Log ("Rewards calling....2");
 
-				double cal =  (currentDate.Date-lastLogin.Date).TotalDays;
-				Debug.Log ("Days : " + cal);
+				double daysSinceLastLogin =  (currentDate.Date-lastLogin.Date).TotalDays;
+				Debug.Log ("Days : " + daysSinceLastLogin);
 
 				// The streak survives a login on the next calendar day, at any time of that day;
 				// a missed day resets it.
-				if (cal > 1) {
+				if (daysSinceLastLogin > 1) {
 					Debug.Log ("Streak set to 0.");
 					PlayerPrefs.SetInt ("RewardStreak", 0);
 				} 
@@ -456,9 +456,7 @@ public class UIManager : MonoBehaviour {
 		case 2:
 			print ("Day 3");
 			streak++;
-			// The postfix ++ passes the already-incremented value, so the stored streak is the old
-			// value plus 1.
-			PlayerPrefs.SetInt ("RewardStreak", streak++);
+			PlayerPrefs.SetInt ("RewardStreak", streak);
 			for (int i = 0; i <= 2; i++) {
 				claimedDaysCheckMark [i].SetActive (true);
 				daysFrameImg [i].sprite = claimedFrame;
@@ -468,7 +466,7 @@ public class UIManager : MonoBehaviour {
 		case 3:
 			print ("Day 4");
 			streak++;
-			PlayerPrefs.SetInt ("RewardStreak", streak++);
+			PlayerPrefs.SetInt ("RewardStreak", streak);
 			for (int i = 0; i <= 3; i++) {
 				claimedDaysCheckMark [i].SetActive (true);
 				daysFrameImg [i].sprite = claimedFrame;
@@ -478,7 +476,7 @@ public class UIManager : MonoBehaviour {
 		case 4:
 			print ("Day 5");
 			streak++;
-			PlayerPrefs.SetInt ("RewardStreak", streak++);
+			PlayerPrefs.SetInt ("RewardStreak", streak);
 			for (int i = 0; i <= 4; i++) {
 				claimedDaysCheckMark [i].SetActive (true);
 				daysFrameImg [i].sprite = claimedFrame;
@@ -488,7 +486,7 @@ public class UIManager : MonoBehaviour {
 		case 5:
 			print ("Day 6");
 			streak++;
-			PlayerPrefs.SetInt ("RewardStreak", streak++);
+			PlayerPrefs.SetInt ("RewardStreak", streak);
 			for (int i = 0; i <= 5; i++) {
 				claimedDaysCheckMark [i].SetActive (true);
 				daysFrameImg [i].sprite = claimedFrame;
@@ -514,9 +512,9 @@ public class UIManager : MonoBehaviour {
 	/// Coins are a float in PlayerPrefs. A negative value spends coins.
 	/// </summary>
 	public void SaveCoin (float coinsValue) {
-		float temp = PlayerPrefs.GetFloat ("Coins");
-		temp += coinsValue;
-		PlayerPrefs.SetFloat ("Coins", temp);
+		float coins = PlayerPrefs.GetFloat ("Coins");
+		coins += coinsValue;
+		PlayerPrefs.SetFloat ("Coins", coins);
 	}
 	public void SetCoinsText (Text coinsText) {
 		coinsText.text = PlayerPrefs.GetFloat ("Coins").ToString ();
@@ -632,11 +630,7 @@ public class UIManager : MonoBehaviour {
 	}
 
 	public void WatchRewardVideo (bool forDouble) {
-		if (forDouble) {
-			GameData.isVideoForDouble = true;
-		} else {
-			GameData.isVideoForDouble = false;
-		}
+		GameData.isVideoForDouble = forDouble;
 		
 		admobManager.GetComponent<AdmobManager>().ShowRewardBasedVideo();
 	}
