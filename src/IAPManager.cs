@@ -35,8 +35,6 @@ public class IAPManager : MonoBehaviour, IStoreListener
 
         UnityPurchasing.Initialize(this, builder);
 
-        int counter = 0;
-
         if (controller != null)
         {
             foreach (Product product in controller.products.all)
@@ -44,7 +42,6 @@ public class IAPManager : MonoBehaviour, IStoreListener
                 Debug.Log(product.metadata.localizedTitle);
                 Debug.Log(product.metadata.localizedDescription);
                 Debug.Log(product.metadata.localizedPriceString);
-                counter++;
             }
         }
 
